@@ -359,8 +359,9 @@ namespace Media_Player
             // Create a StrokesChangedCommandItem and add to the stack.
             CommandItem cmd = new StrokesAddedOrRemovedCI(_cmdStack, PictureInkCanvas.EditingMode, added, removed, _editingOperationCount);
             // Every change to the stroke collection becomes one command, including the removals
-            // caused by Clear, undo and redo themselves; the current _editingOperationCount goes
-            // with it so strokes from the same mouse operation share one count.
+            // caused by Clear; the stack ignores the changes that its own undo and redo make. The
+            // current _editingOperationCount goes with it so strokes from the same mouse operation
+            // share one count.
             _cmdStack.Enqueue(cmd);
         }
 
