@@ -33,6 +33,8 @@ namespace Media_Player
         public ucMediaPlayer()
         {
             this.InitializeComponent();
+            for (int i = 0; i < 5; i++)
+                btnStars[i] = this.FindName("Star" + (i + 1)) as ToggleButton;
 
             this.sliderTime.IsEnabled = false;
             this.sliderVolume.IsEnabled = false;
@@ -154,11 +156,10 @@ namespace Media_Player
                 rating += btnStars[i].IsChecked.Value ? 1 : 0;
             }
 
-            // The rating is stored under the file name taken from the URI path, which must match
-            // the key used in lblLoad_MouseDown; a name with characters that the URI escapes will
-            // not match.
-            string item = mediaPlayerMain.Source.AbsolutePath.Substring(
-                mediaPlayerMain.Source.AbsolutePath.LastIndexOf("/") + 1);
+            // The rating is stored under the file name taken from the unescaped local path, which
+            // matches the key used in lblLoad_MouseDown.
+            string item = mediaPlayerMain.Source.LocalPath.Substring(
+                mediaPlayerMain.Source.LocalPath.LastIndexOf(@"\") + 1);
 
             mediaItems[item].ItemRating = rating;
         }
