@@ -127,14 +127,12 @@ namespace Media_Player
                     {
                         foreach (FileInfo fileInfo in allFiles)
                         {
+                            // Each file found goes into the list once; a name loaded before now
+                            // stands for this file, which the rating looks up.
                             if (IsValidMediaItem(fileInfo.FullName))
-                                mediaItems.Add(fileInfo.FullName.Substring(fileInfo.FullName.LastIndexOf(@"\") + 1),
+                                lstMediaItems.Items.Add(mediaItems[fileInfo.FullName.Substring(fileInfo.FullName.LastIndexOf(@"\") + 1)] =
                                     new MediaItem(fileInfo.FullName, 0));
                         }
-                        // All items in the dictionary are added again, so loading a second folder
-                        // lists the first folder's files twice.
-                        foreach (MediaItem mediaItem in mediaItems.Values)
-                            lstMediaItems.Items.Add(mediaItem);
                     }
                     //resets ListBox
                     DefaultVideoStyle();
