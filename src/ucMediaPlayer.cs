@@ -609,9 +609,9 @@ namespace Media_Player
             file_path_time = file_path_time.Replace(":", "_");
             file_path_data = DateTime.Now.ToLongDateString();          //獲取當前日期
 
-            // Writes into the folder for today's date; that folder is only created when the
-            // control is constructed, so after midnight the path can point to a folder that does
-            // not exist yet, and the catch in inkSave hides the resulting failure.
+            // Writes into the folder for today's date, made here too, as the day may have changed
+            // since the control was constructed.
+            Directory.CreateDirectory(@"C:\iWiiBoardConfig\Snapshots\" + file_path_data);
             inkSave(@"C:\iWiiBoardConfig\Snapshots\" + file_path_data + @"\ink" + file_path_time + ".bmp", 2);
         }
 
