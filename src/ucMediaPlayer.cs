@@ -623,8 +623,8 @@ namespace Media_Player
         /// <param name="_iFilter">保存型別</param>
         private void inkSave(string _FileName, int _iFilter)
         {
-            // Any error while opening or writing the file is caught and dropped, so a failed save
-            // shows nothing to the user.
+            // Any error while opening or writing the file is caught and shown to the user, so a
+            // failed save is not taken for a saved snapshot.
             try
             {
                 using (FileStream fs = new FileStream(_FileName, System.IO.FileMode.Create, System.IO.FileAccess.Write))
@@ -652,8 +652,9 @@ namespace Media_Player
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
