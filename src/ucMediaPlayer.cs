@@ -666,8 +666,10 @@ namespace Media_Player
         private void Empty_Click(object sender, RoutedEventArgs e)
         {
             // Clearing raises StrokesChanged, so the clear goes on the undo stack and can be
-            // undone.
+            // undone. It is an operation of its own: the count moves on, so the next stroke is
+            // not merged into it.
             PictureInkCanvas.Strokes.Clear();
+            _editingOperationCount++;
         }
     }
 
