@@ -79,11 +79,11 @@ namespace Media_Player
 
             // The folder name follows the current culture's long date format; InkSave_Click builds
             // the same name, so the two must keep using the same format.
-            string sData = DateTime.Now.ToLongDateString();
-            bIsExist = Directory.Exists(@"C:\iWiiBoardConfig\Snapshots\" + sData);
+            string sDate = DateTime.Now.ToLongDateString();
+            bIsExist = Directory.Exists(@"C:\iWiiBoardConfig\Snapshots\" + sDate);
             if (!bIsExist)
             {
-                Directory.CreateDirectory(@"C:\iWiiBoardConfig\Snapshots\" + sData);
+                Directory.CreateDirectory(@"C:\iWiiBoardConfig\Snapshots\" + sDate);
             }
 
             //檢查iWiiBoard 是否存在
@@ -486,8 +486,8 @@ namespace Media_Player
             {
                 if (item != i.ToString())
                 {
-                    ToggleButton currentStrokeColor = ToolbarGrid.FindName("Size" + i) as ToggleButton;
-                    currentStrokeColor.IsChecked = false;
+                    ToggleButton sizeButton = ToolbarGrid.FindName("Size" + i) as ToggleButton;
+                    sizeButton.IsChecked = false;
                 }
             }
 
@@ -564,8 +564,8 @@ namespace Media_Player
             {
                 if (item != i.ToString())
                 {
-                    ToggleButton currentStrokeColor = ToolbarGrid.FindName("Color" + i) as ToggleButton;
-                    currentStrokeColor.IsChecked = false;
+                    ToggleButton colorButton = ToolbarGrid.FindName("Color" + i) as ToggleButton;
+                    colorButton.IsChecked = false;
                 }
             }
 
@@ -598,7 +598,7 @@ namespace Media_Player
         /// <param name="e"></param>
         private void InkSave_Click(object sender, RoutedEventArgs e)
         {
-            string file_path_data = string.Empty;
+            string file_path_date = string.Empty;
             string file_path_time = string.Empty;
             string str_time_now = string.Empty;
 
@@ -607,12 +607,12 @@ namespace Media_Player
             // Colons are not allowed in Windows file names, so "14:05:09" becomes "14_05_09" and
             // the file is "ink14_05_09.bmp".
             file_path_time = file_path_time.Replace(":", "_");
-            file_path_data = DateTime.Now.ToLongDateString();          //獲取當前日期
+            file_path_date = DateTime.Now.ToLongDateString();          //獲取當前日期
 
             // Writes into the folder for today's date, made here too, as the day may have changed
             // since the control was constructed.
-            Directory.CreateDirectory(@"C:\iWiiBoardConfig\Snapshots\" + file_path_data);
-            inkSave(@"C:\iWiiBoardConfig\Snapshots\" + file_path_data + @"\ink" + file_path_time + ".bmp", 2);
+            Directory.CreateDirectory(@"C:\iWiiBoardConfig\Snapshots\" + file_path_date);
+            inkSave(@"C:\iWiiBoardConfig\Snapshots\" + file_path_date + @"\ink" + file_path_time + ".bmp", 2);
         }
 
 
@@ -645,9 +645,9 @@ namespace Media_Player
                         RenderTargetBitmap _Bmp = new RenderTargetBitmap((int)(PictureInkCanvas.ActualWidth), (int)(PictureInkCanvas.ActualHeight), 0, 0, PixelFormats.Default);
                         _Bmp.Render(PictureInkCanvas);
 
-                        BmpBitmapEncoder _PngBitmapEncoder = new BmpBitmapEncoder();
-                        _PngBitmapEncoder.Frames.Add(BitmapFrame.Create(_Bmp));
-                        _PngBitmapEncoder.Save(fs);
+                        BmpBitmapEncoder _BmpBitmapEncoder = new BmpBitmapEncoder();
+                        _BmpBitmapEncoder.Frames.Add(BitmapFrame.Create(_Bmp));
+                        _BmpBitmapEncoder.Save(fs);
                         fs.Close();
                     }
                 }
