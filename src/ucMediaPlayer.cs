@@ -475,9 +475,9 @@ namespace Media_Player
         private void ChangeStrokeSize(object sender, RoutedEventArgs e)
         {
             //根據按鈕內容得到筆觸大小
-            int iStokeSize = Convert.ToInt32((sender as ToggleButton).Content);
+            int iStrokeSize = Convert.ToInt32((sender as ToggleButton).Content);
 
-            SetupDrawingPen(iStokeSize, currentStrokeColor);
+            SetupDrawingPen(iStrokeSize, currentStrokeColor);
 
 
             //實現點哪個哪個高亮顯示,其他按鈕無法按下
