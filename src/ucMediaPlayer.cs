@@ -600,10 +600,8 @@ namespace Media_Player
         {
             string file_path_date = string.Empty;
             string file_path_time = string.Empty;
-            string str_time_now = string.Empty;
 
-            str_time_now = DateTime.Now.ToLongTimeString();           //當前時間
-            file_path_time = str_time_now;
+            file_path_time = DateTime.Now.ToLongTimeString();           //當前時間
             // Colons are not allowed in Windows file names, so "14:05:09" becomes "14_05_09" and
             // the file is "ink14_05_09.bmp".
             file_path_time = file_path_time.Replace(":", "_");
@@ -638,7 +636,6 @@ namespace Media_Player
                     }
                     else
                     {
-                        int margin_left = int.Parse(this.PictureInkCanvas.Margin.Left.ToString());
                         // Passing 0 as both DPI values makes RenderTargetBitmap use 96 DPI, so one
                         // bitmap pixel matches one device-independent unit of ActualWidth and
                         // ActualHeight.
