@@ -33,7 +33,7 @@ namespace Media_Player
         public ucMediaPlayer()
         {
             this.InitializeComponent();
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < btnStars.Length; i++)
                 btnStars[i] = this.FindName("Star" + (i + 1)) as ToggleButton;
 
             this.sliderTime.IsEnabled = false;
@@ -149,7 +149,7 @@ namespace Media_Player
         {
             int rating = 0;
             // Counts the checked stars, so the rating is 0 to 5 whichever stars are checked.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < btnStars.Length; i++)
             {
                 rating += btnStars[i].IsChecked.Value ? 1 : 0;
             }
