@@ -117,7 +117,7 @@ namespace Media_Player
             if (fd.DisplayDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 String folderPath = string.Empty;
-                folderPath = fd.Path.ToString().Trim();
+                folderPath = fd.Path.Trim();
                 if (!string.IsNullOrEmpty(folderPath))
                 {
                     DirectoryInfo dirInfo = new DirectoryInfo(folderPath);
@@ -355,7 +355,7 @@ namespace Media_Player
            
             StrokeCollection removed = new StrokeCollection(e.Removed);
 
-            // Create a StrokesChangedCommandItem and add to the stack.
+            // Create a StrokesAddedOrRemovedCI and add to the stack.
             CommandItem cmd = new StrokesAddedOrRemovedCI(_cmdStack, PictureInkCanvas.EditingMode, added, removed, _editingOperationCount);
             // Every change to the stroke collection becomes one command, including the removals
             // caused by Clear; the stack ignores the changes that its own undo and redo make. The
